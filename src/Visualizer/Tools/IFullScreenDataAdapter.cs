@@ -1,54 +1,48 @@
-using System;
+using Welletec.Pilot.LoodsmanViewer.History;
 using Welletec.Pilot.LoodsmanViewer.Tools;
 
 namespace Visualizer.Tools
 {
     /// <summary>
-    /// Host-side access to the full-screen document set.
+    /// Managed wrapper over the host's full-screen data, with results returned directly instead of
+    /// through out parameters.
     /// </summary>
     public interface IFullScreenDataAdapter
     {
-        event EventHandler<PreviousVersionEventArgs> OnPreviousFileVersionRequested;
-
-        event EventHandler<AfterLoadHandlingArgs> OnAfterLoadInFullScreen;
-
-        event EventHandler OnCurrentDocChanged;
-
-        void ReloadCurrentFile();
-
-        string GetPreviousFileVersion();
-
-        void StartSaveFile();
-
-        void OnDocumentSigned(int index);
-
-        void FinishSaveFile();
-
-        void CancelSaveFile();
-
-        bool IsViewerPanelExpanded { get; set; }
-
         /// <summary>
         /// Indices used by the methods below run from zero to GetFileCount() minus one.
         /// </summary>
         int GetFileCount();
 
-        FileItem GetFileInfo(int index);
+        int GetFileStartIndex();
+
         /// <summary>
         /// May return null or an empty path; the preview then skips the item.
         /// </summary>
         string GetFile(int index);
 
-        void CancelSaveFile(int index);
+        FileItem GetFileInfo(int index);
+
+        int GetHistoryCount(int index);
+
+        HistoryItem GetHistoryInfo(int index, int indexHistory);
+
+        string GetHistoryFile(int index, int indexHistory);
+
+        /// <summary>
+        /// The bool result reports whether the file changed, as the host's wasChanged flag does.
+        /// </summary>
+        bool StartSaveFile(int index);
 
         void FinishSaveFile(int index);
 
-        void StartSaveFile(int index);
+        void CancelSaveFile(int index);
 
-        string GetPreviousFileVersion(int index);
+        /// <summary>
+        /// Tells the host that the document at this index has been signed.
+        /// </summary>
+        void OnDocumentSigned(int index);
 
-        void ZoomIn();
-
-        void ZoomOut();
+        void Refresh();
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using Welletec.Pilot.XpsRender.Viewer;
 
-namespace Welletec.Pilot.LoodsmanViewer.Toolbar
+namespace Welletec.Pilot.LoodsmanViewer.Toolbars
 {
     /// <summary>
     /// Toolbar built for a preview model, in embedded or full-screen form.

@@ -4,7 +4,7 @@ using Welletec.Pilot.XpsRender.Viewer;
 using Microsoft.Practices.Prism.Commands;
 using System;
 
-namespace Welletec.Pilot.LoodsmanViewer.Toolbar
+namespace Welletec.Pilot.LoodsmanViewer.Toolbars
 {
     /// <summary>
     /// Adds the fullscreen button and, in fullscreen mode only, the compare button.
