@@ -35,7 +35,7 @@ namespace Visualizer
         }
         protected virtual void CancelSaveFile()
         {
-            _loodsman.FinishSaveFile();
+            _loodsman.CancelSaveFile();
         }
         protected virtual void FinishSignaturesSaving(bool isContentChanged)
         {
@@ -82,9 +82,7 @@ namespace Visualizer
                 }
                 catch (Exception)
                 {
-                    // Cancel goes straight to the host object, not through the virtual
-                    // CancelSaveFile, so subclasses overriding that method are bypassed here.
-                    _loodsman.CancelSaveFile();
+                    CancelSaveFile();
                     throw;
                 }
             }
@@ -116,7 +114,7 @@ namespace Visualizer
                 }
                 catch (Exception)
                 {
-                    _loodsman.CancelSaveFile();
+                    CancelSaveFile();
                     throw;
                 }
             }
