@@ -96,6 +96,7 @@ namespace Welletec.Pilot.LoodsmanViewer
             _documentsPreviewModel = DocumentsPreviewContainer.DataContext as DocumentsPreviewModel;
             _documentsPreviewModel.OnDocumentSelected += LoadDocumentFromPreview;
             EscButtonCommand = new DelegateCommand(EscButtonBehavior);
+            NotifyOfPropertyChange(() => EscButtonCommand);
         }
 
         public void InitRightSide(ILoodsmanApi loodsmanApi, IUserExternal user)
