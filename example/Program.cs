@@ -44,7 +44,7 @@ namespace Example
             }
             Report("Simplified viewer LoadFile", simplified.LoadFile(first), simplified.GetLastError());
 
-            RunNonVisualPlugins(first);
+            RunNonVisualPlugins(first, user);
 
             window.Closed += (sender, args) =>
             {
@@ -54,7 +54,7 @@ namespace Example
             new Application().Run(window);
         }
 
-        private static void RunNonVisualPlugins(string first)
+        private static void RunNonVisualPlugins(string first, IUserExternal user)
         {
             var copy = Path.Combine(Path.GetTempPath(), "example-" + Path.GetFileName(first));
             File.Copy(first, copy, true);
@@ -65,8 +65,12 @@ namespace Example
 
             var signatures = new XpsSignatures();
             signatures.Open(copy, false);
-            signatures.AddDefinition(Environment.UserName, Environment.UserName, "Reviewer", DateTime.Today.AddDays(7));
-            signatures.SignAs(Environment.UserName);
+            string login, fio, role;
+            user.GetLogin(out login);
+            user.GetFio(out fio);
+            user.GetRole(out role);
+            signatures.AddDefinition(login, fio, role, DateTime.Today.AddDays(7));
+            signatures.SignAs(login);
             Console.WriteLine("Signatures in the copy: " + signatures.GetSignatureCount());
             signatures.Close();
 

@@ -38,9 +38,8 @@ namespace Welletec.Pilot.XpsRender.Tools
             var partUri = PackUriHelper.CreatePartUri(new Uri(partName, UriKind.Relative));
             if (package.PartExists(partUri))
             {
-                return create
-                    ? package.GetPart(partUri).GetStream(FileMode.Create, FileAccess.ReadWrite)
-                    : package.GetPart(partUri).GetStream(FileMode.Open, FileAccess.Read);
+                var part = package.GetPart(partUri);
+                return create ? part.GetStream(FileMode.Create, FileAccess.ReadWrite) : part.GetStream(FileMode.Open, FileAccess.Read);
             }
             return create ? package.CreatePart(partUri, contentType).GetStream(FileMode.Create, FileAccess.ReadWrite) : null;
         }
