@@ -41,6 +41,7 @@ namespace Visualizer
         protected override void FinishDefinitionsSaving()
         {
             var index = _masterModel.CurrentDocIndex;
+            _fullScreenDataAdapter.OnDocumentSigned(index);
             _fullScreenDataAdapter.FinishSaveFile(index);
         }
 

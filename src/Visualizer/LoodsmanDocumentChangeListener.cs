@@ -31,6 +31,7 @@ namespace Visualizer
         }
         protected virtual void FinishDefinitionsSaving()
         {
+            _loodsman.OnDocumentSigned(false);
             _loodsman.FinishSaveFile();
         }
         protected virtual void CancelSaveFile()
@@ -109,7 +110,6 @@ namespace Visualizer
                         _loader.Load(stream);
                     }
 
-                    _loodsman.OnDocumentSigned(false);
                     FinishDefinitionsSaving();
                 }
                 catch (Exception)
