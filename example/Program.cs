@@ -3,6 +3,8 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Visualizer;
 
 namespace Example
@@ -19,7 +21,7 @@ namespace Example
             var first = Path.GetFullPath(files[0]);
             var window = new Window { Title = "XPS viewer plug-ins", Width = 1000, Height = 800 };
             var user = new User();
-            var host = new Host(files, user, new WindowInteropHelper(window).EnsureHandle());
+            var host = new Host(Array.ConvertAll(files, Path.GetFullPath), user, new WindowInteropHelper(window).EnsureHandle());
 
             var viewer = new ExternalViewerWrapper { PluginInstance = new Plugin() };
             var simplified = new SimplifiedViewerWrapper { PluginInstance = new SimplifiedVisualier() };
@@ -87,10 +89,18 @@ namespace Example
             Report("GetFirstPageFormat", raster.GetFirstPageFormat(first, out format), raster.GetLastError());
             Console.WriteLine("First page format: " + format);
 
+            var image = Path.ChangeExtension(copy, ".page.png");
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(BitmapSource.Create(2, 2, 96, 96, PixelFormats.Gray8, null, new byte[4], 2)));
+            using (var stream = File.Create(image))
+                encoder.Save(stream);
+            var constructed = Path.ChangeExtension(copy, ".constructed.xps");
             var constructor = new XpsConstructor();
-            constructor.Create(Path.ChangeExtension(copy, ".constructed.xps"));
-            constructor.AddPage(thumbnail);
+            constructor.Create(constructed);
+            constructor.AddPage(image);
             constructor.Close();
+            Report("GetFirstPageFormat of the built document", raster.GetFirstPageFormat(constructed, out format), raster.GetLastError());
+            Console.WriteLine("First page format: " + format);
         }
 
         private static void Report(string call, bool result, string lastError)

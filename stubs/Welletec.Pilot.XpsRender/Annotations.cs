@@ -1,11 +1,13 @@
 // Plain stand-in for the maker's annotation layer (Welletec.Pilot.XpsRender.Annotations), not that
-// library: the store keeps annotations in memory only, and nothing is drawn or merged.
+// library: the store keeps annotations in one part of the package through WPF's XmlStreamStore,
+// and nothing is drawn or merged.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Windows.Annotations;
+using System.Windows.Annotations.Storage;
 using System.Windows.Documents;
 using Welletec.Pilot.XpsRender.Viewer;
 
@@ -112,18 +114,38 @@ namespace Welletec.Pilot.XpsRender.Annotations
         }
     }
 
+    /// <summary>
+    /// Writes the annotations into the store of the file it is given.
+    /// </summary>
     public class EmbeddedAnnotationModifier : IAnnotationModifier
     {
+        private readonly string _filePath;
+
         public EmbeddedAnnotationModifier(string filePath)
         {
+            _filePath = filePath;
         }
 
         public void SaveToDb(IEnumerable<Annotation> annotations)
         {
+            using (var package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
+            using (var annotationsStore = new AnnotationsStore(package))
+            {
+                foreach (var annotation in annotations)
+                {
+                    annotationsStore.DeleteAnnotation(annotation, false);
+                    annotationsStore.AddAnnotation(annotation, true);
+                }
+            }
         }
 
         public void DeleteFromDb(Annotation annotation)
         {
+            using (var package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
+            using (var annotationsStore = new AnnotationsStore(package))
+            {
+                annotationsStore.DeleteAnnotation(annotation, true);
+            }
         }
     }
 
@@ -135,42 +157,78 @@ namespace Welletec.Pilot.XpsRender.Annotations
     }
 
     /// <summary>
-    /// Keeps the annotations added to it in memory; nothing is read from or written to the package.
+    /// Keeps the annotations in one part of the package; the part is made when the first
+    /// annotation is added. A package opened here on a stream is closed on Dispose, the stream
+    /// is left open.
     /// </summary>
     public class AnnotationsStore : IDisposable
     {
-        private readonly List<Annotation> _annotations = new List<Annotation>();
+        private static readonly Uri PartUri = new Uri("/Annotations/Annotations.xml", UriKind.Relative);
 
-        public AnnotationsStore(Stream stream, FileAccess access)
+        private readonly Package _package;
+        private readonly Package _ownPackage;
+        private Stream _partStream;
+        private XmlStreamStore _store;
+
+        public AnnotationsStore(Stream stream, FileAccess access) : this(Package.Open(stream, FileMode.Open, access))
         {
+            _ownPackage = _package;
         }
 
         public AnnotationsStore(Package package)
         {
+            _package = package;
         }
 
         public IList<Annotation> GetAnnotations()
         {
-            return _annotations;
+            return Store(false) == null ? new List<Annotation>() : _store.GetAnnotations();
         }
 
         public Annotation GetAnnotation(Annotation annotation)
         {
-            return _annotations.FirstOrDefault(stored => stored.Id == annotation.Id);
+            return Store(false) == null ? null : _store.GetAnnotation(annotation.Id);
         }
 
         public void AddAnnotation(Annotation annotation, bool flush)
         {
-            _annotations.Add(annotation);
+            Store(true).AddAnnotation(annotation);
+            if (flush)
+                _store.Flush();
         }
 
         public void DeleteAnnotation(Annotation annotation, bool flush)
         {
-            _annotations.RemoveAll(stored => stored.Id == annotation.Id);
+            if (Store(false) == null)
+                return;
+            _store.DeleteAnnotation(annotation.Id);
+            if (flush)
+                _store.Flush();
         }
 
         public void Dispose()
         {
+            if (_store != null)
+            {
+                if (_partStream.CanWrite)
+                    _store.Flush();
+                _store.Dispose();
+                _partStream.Close();
+            }
+            if (_ownPackage != null)
+                _ownPackage.Close();
+        }
+
+        private XmlStreamStore Store(bool create)
+        {
+            if (_store == null && (create || _package.PartExists(PartUri)))
+            {
+                var part = _package.PartExists(PartUri) ? _package.GetPart(PartUri)
+                    : _package.CreatePart(PartUri, "application/vnd.ms-package.annotations+xml");
+                _partStream = part.GetStream(FileMode.Open, _package.FileOpenAccess);
+                _store = new XmlStreamStore(_partStream);
+            }
+            return _store;
         }
     }
 

@@ -1,10 +1,14 @@
 // Plain stand-in for the maker's signing layer (Welletec.Pilot.XpsRender.Signatures, .External),
-// not that library: nothing is signed, verified or written; the helpers read no signatures and
-// hand the streams back as they are.
+// not that library. Signature slots are read and written through System.Windows.Xps.Packaging;
+// signing needs the user's signing certificate and is not rebuilt, so SignAs and
+// MergeDigitalSignatures do nothing, and barcode labels are not injected.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Xps.Packaging;
 using Welletec.Pilot.Common;
 using Welletec.Pilot.XpsRender.BarcodeLabels;
@@ -147,12 +151,16 @@ namespace Welletec.Pilot.XpsRender.Signatures
     }
 
     /// <summary>
-    /// Reads no signatures or slots and writes none.
+    /// Each call opens an XPS document over a package on the caller's stream and closes it again,
+    /// leaving the stream open.
     /// </summary>
     public class XpsSignaturesHelper
     {
+        private readonly ISignatureProxy _signatureProxy;
+
         public XpsSignaturesHelper(ISignatureProxy signatureProxy = null)
         {
+            _signatureProxy = signatureProxy;
         }
 
         public SignResult MergeDigitalSignatures(List<DigitalSignature> digitalSignatures, Stream stream)
@@ -162,15 +170,71 @@ namespace Welletec.Pilot.XpsRender.Signatures
 
         public void RemoveSignaturesAndDefinitions(Stream stream)
         {
+            using (var package = Package.Open(stream, FileMode.Open, FileAccess.ReadWrite))
+            using (var document = new XpsDocument(package))
+            {
+                foreach (var signature in document.Signatures.ToList())
+                    document.RemoveSignature(signature);
+                foreach (var fixedDocument in document.FixedDocumentSequenceReader.FixedDocuments)
+                {
+                    foreach (var definition in fixedDocument.SignatureDefinitions.ToList())
+                        fixedDocument.RemoveSignatureDefinition(definition);
+                    fixedDocument.CommitSignatureDefinition();
+                }
+            }
         }
 
         public void AddDefinitions(List<XpsSignatureDefinition> signatureDefinitions, Stream stream)
         {
+            using (var package = Package.Open(stream, FileMode.Open, FileAccess.ReadWrite))
+            using (var document = new XpsDocument(package))
+            {
+                var fixedDocument = document.FixedDocumentSequenceReader.FixedDocuments[0];
+                foreach (var definition in signatureDefinitions)
+                    fixedDocument.AddSignatureDefinition(definition);
+                fixedDocument.CommitSignatureDefinition();
+            }
         }
 
+        /// <summary>
+        /// One entry per slot; a stream that is not an XPS package has none.
+        /// </summary>
         public Collection<SignatureDisplayParams> GetSignatureDisplayParams(Stream stream)
         {
-            return new Collection<SignatureDisplayParams>();
+            var result = new Collection<SignatureDisplayParams>();
+            Package package;
+            try
+            {
+                package = Package.Open(stream, FileMode.Open, FileAccess.Read);
+            }
+            catch (FileFormatException)
+            {
+                return result;
+            }
+            using (package)
+            using (var document = new XpsDocument(package))
+            {
+                if (document.FixedDocumentSequenceReader == null)
+                    return result;
+                foreach (var definition in document.FixedDocumentSequenceReader.FixedDocuments.SelectMany(fixedDocument => fixedDocument.SignatureDefinitions))
+                {
+                    var signature = document.Signatures.FirstOrDefault(signed => signed.Id == definition.SpotId);
+                    var requestedSigner = _signatureProxy == null ? definition.RequestedSigner
+                        : signature == null ? _signatureProxy.GetPersonTitleForDefinition(definition)
+                        : _signatureProxy.GetPersonTitleForSignature(definition, new X509Certificate2(signature.SignerCertificate).GetNameInfo(X509NameType.SimpleName, false));
+                    result.Add(new SignatureDisplayParams
+                    {
+                        SignerId = definition.SpotId.GetValueOrDefault(),
+                        Role = definition.Intent,
+                        IsSigned = signature != null,
+                        SignDate = signature == null ? null : signature.SigningTime.ToString(),
+                        IsValid = signature != null && signature.Verify() == VerifyResult.Success,
+                        RequestedSigner = requestedSigner,
+                        CanUserSign = signature == null && _signatureProxy != null && _signatureProxy.CanSign(definition)
+                    });
+                }
+            }
+            return result;
         }
 
         public void SignAs(Collection<SignatureDisplayParams> signatures, Stream stream)

@@ -1,9 +1,12 @@
 // Plain stand-in for the maker's XPS tools (Welletec.Pilot.XpsRender.Tools), not that library.
-// The XML, package-part and stream helpers do their plain work; thumbnails, rasterising and
-// building documents are not rebuilt and do nothing.
+// The XML, package-part and stream helpers do their plain work, and documents are built from
+// images through System.Windows.Xps.Packaging; thumbnails and rasterising are not rebuilt and do
+// nothing.
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
 using System.Windows.Media.Imaging;
 using System.Windows.Xps.Packaging;
 using System.Xml.Linq;
@@ -109,9 +112,28 @@ namespace Welletec.Pilot.XpsRender.Tools
         {
         }
 
+        /// <summary>
+        /// True for an XPS document whose pages all hold images and no fonts, as XpsConstructor
+        /// builds them.
+        /// </summary>
         public static bool IsImageXps(Stream stream)
         {
-            return false;
+            Package package;
+            try
+            {
+                package = Package.Open(stream, FileMode.Open, FileAccess.Read);
+            }
+            catch (FileFormatException)
+            {
+                return false;
+            }
+            using (package)
+            using (var document = new XpsDocument(package))
+            {
+                var pages = document.FixedDocumentSequenceReader == null ? new IXpsFixedPageReader[0]
+                    : document.FixedDocumentSequenceReader.FixedDocuments.SelectMany(fixedDocument => fixedDocument.FixedPages).ToArray();
+                return pages.Length > 0 && pages.All(page => page.Images.Count > 0 && page.Fonts.Count == 0);
+            }
         }
 
         public static void RasterizeExtractingImages(XpsDocument document, string fileName, string directory)
@@ -119,18 +141,77 @@ namespace Welletec.Pilot.XpsRender.Tools
         }
     }
 
+    /// <summary>
+    /// Builds an XPS document of one fixed document whose pages each show one image at its size.
+    /// </summary>
     public class XpsConstructor
     {
+        private XpsDocument _document;
+        private IXpsFixedDocumentSequenceWriter _sequenceWriter;
+        private IXpsFixedDocumentWriter _documentWriter;
+
         public void Create(string fileName)
         {
+            File.Delete(fileName);
+            _document = new XpsDocument(fileName, FileAccess.ReadWrite);
+            _sequenceWriter = _document.AddFixedDocumentSequence();
+            _documentWriter = _sequenceWriter.AddFixedDocument();
         }
 
+        /// <summary>
+        /// PNG and JPEG files are kept as they are; other images are stored as PNG.
+        /// </summary>
         public void AddPage(string image)
         {
+            var frame = BitmapFrame.Create(new Uri(Path.GetFullPath(image)), BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+            var isJpeg = frame.Decoder is JpegBitmapDecoder;
+            var page = _documentWriter.AddFixedPage();
+            var xpsImage = page.AddImage(isJpeg ? XpsImageType.JpegImageType : XpsImageType.PngImageType);
+            using (var stream = xpsImage.GetStream())
+            {
+                if (isJpeg || frame.Decoder is PngBitmapDecoder)
+                {
+                    using (var file = File.OpenRead(image))
+                        file.CopyTo(stream);
+                }
+                else
+                {
+                    var encoder = new PngBitmapEncoder();
+                    encoder.Frames.Add(frame);
+                    encoder.Save(stream);
+                }
+            }
+            xpsImage.Commit();
+
+            var width = frame.Width.ToString(CultureInfo.InvariantCulture);
+            var height = frame.Height.ToString(CultureInfo.InvariantCulture);
+            var box = "0,0," + width + "," + height;
+            var writer = page.XmlWriter;
+            writer.WriteStartElement("FixedPage", "http://schemas.microsoft.com/xps/2005/06");
+            writer.WriteAttributeString("Width", width);
+            writer.WriteAttributeString("Height", height);
+            writer.WriteAttributeString("xml", "lang", null, "und");
+            writer.WriteStartElement("Path");
+            writer.WriteAttributeString("Data", "M 0,0 L " + width + ",0 " + width + "," + height + " 0," + height + " z");
+            writer.WriteStartElement("Path.Fill");
+            writer.WriteStartElement("ImageBrush");
+            writer.WriteAttributeString("ImageSource", xpsImage.Uri.ToString());
+            writer.WriteAttributeString("Viewbox", box);
+            writer.WriteAttributeString("ViewboxUnits", "Absolute");
+            writer.WriteAttributeString("Viewport", box);
+            writer.WriteAttributeString("ViewportUnits", "Absolute");
+            writer.WriteEndElement();
+            writer.WriteEndElement();
+            writer.WriteEndElement();
+            writer.WriteEndElement();
+            page.Commit();
         }
 
         public void Close()
         {
+            _documentWriter.Commit();
+            _sequenceWriter.Commit();
+            _document.Close();
         }
     }
 }
