@@ -105,22 +105,34 @@ namespace Welletec.Pilot.XpsRender.Signatures
         }
     }
 
+    /// <summary>
+    /// Keeps the signature slots read from the streams it is given, through its factory's proxy.
+    /// </summary>
     public class SignatureHandler
     {
+        private ISignatureFactory _factory;
+
         public SignatureHandler(ISignatureFactory factory = null)
         {
+            _factory = factory;
         }
+
+        internal ObservableCollection<SignatureDisplayParams> Signatures { get; } = new ObservableCollection<SignatureDisplayParams>();
 
         public void SetFactory(ISignatureFactory factory)
         {
+            _factory = factory;
         }
 
         public void Load(Stream stream)
         {
+            foreach (var signature in new XpsSignaturesHelper(_factory == null ? null : _factory.GetProxy()).GetSignatureDisplayParams(stream))
+                Signatures.Add(signature);
         }
 
         public void Clear()
         {
+            Signatures.Clear();
         }
     }
 
@@ -130,9 +142,10 @@ namespace Welletec.Pilot.XpsRender.Signatures
 
         public SignatureViewModel(SignatureHandler signatureHandler, ILoadingChanger loadingChanger, object owner)
         {
+            SignaturesCollection = signatureHandler.Signatures;
         }
 
-        public ObservableCollection<SignatureDisplayParams> SignaturesCollection { get; } = new ObservableCollection<SignatureDisplayParams>();
+        public ObservableCollection<SignatureDisplayParams> SignaturesCollection { get; }
 
         public virtual bool IsReadOnly
         {

@@ -1,16 +1,20 @@
 // Plain stand-in for the maker's XPS viewer (Welletec.Pilot.XpsRender, .Viewer, .Printer,
-// .Adorners, .RenderToImage), not that library. Nothing is rendered or printed: the models keep
-// what is handed to them, the toolbar calls its behaviour back, and every other member does
-// nothing and returns its type's default.
+// .Adorners, .RenderToImage), not that library. Nothing is drawn or printed by hand: the loaded
+// document is shown in WPF's DocumentViewer, with the toolbar's commands as buttons above it and
+// the kept tabs beside it; the models keep what is handed to them, the toolbar calls its
+// behaviour back, and every other member does nothing and returns its type's default.
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.IO.Packaging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
+using System.Windows.Xps.Packaging;
 using Welletec.Pilot.VisualElements.Tools;
 using Welletec.Pilot.XpsRender.Adorners;
 using Welletec.Pilot.XpsRender.Annotations;
@@ -18,6 +22,7 @@ using Welletec.Pilot.XpsRender.BarcodeLabels;
 using Welletec.Pilot.XpsRender.External;
 using Welletec.Pilot.XpsRender.Printer;
 using Welletec.Pilot.XpsRender.Signatures;
+using Welletec.Pilot.XpsRender.Tools;
 
 namespace Welletec.Pilot.XpsRender
 {
@@ -136,14 +141,21 @@ namespace Welletec.Pilot.XpsRender.Viewer
         public bool IsEnabled { get; set; } = true;
     }
 
+    /// <summary>
+    /// Keeps the buttons in the order they are added; the side asked for is not kept.
+    /// </summary>
     public class ToolbarManager
     {
+        public ObservableCollection<ToolbarItem> Items { get; } = new ObservableCollection<ToolbarItem>();
+
         public void AddToolbarButton(ToolbarItem item, bool isRight)
         {
+            Items.Add(item);
         }
 
         public void AddToolbarButtonPrelast(ToolbarItem item)
         {
+            Items.Insert(Math.Max(Items.Count - 1, 0), item);
         }
     }
 
@@ -204,10 +216,13 @@ namespace Welletec.Pilot.XpsRender.Viewer
     }
 
     /// <summary>
-    /// The render model: keeps its settings and view models; loading renders nothing.
+    /// The render model: keeps its settings and view models and opens the loaded document.
     /// </summary>
     public class XpsRenderViewModel : PropertyChangedBase, IPreviewModel, IXpsRenderViewModel
     {
+        private Uri _packageUri;
+        private XpsDocument _xpsDocument;
+
         public XpsRenderViewModel(IPrintDialogFactory printDialogFactory, IRenderHostApp hostApp, IToolbar toolbar)
         {
         }
@@ -217,7 +232,7 @@ namespace Welletec.Pilot.XpsRender.Viewer
         public event RoutedEventHandler ZoomChanged;
 
         public ToolbarManager ToolbarManager { get; } = new ToolbarManager();
-        public FixedDocumentSequence Document { get; }
+        public FixedDocumentSequence Document { get; private set; }
         public bool IsDocumentLoaded { get; }
         public IDocumentViewer DocumentViewer { get; }
         public ScrollViewer ScrollViewer { get; }
@@ -240,12 +255,31 @@ namespace Welletec.Pilot.XpsRender.Viewer
         {
         }
 
+        /// <summary>
+        /// Opens the document from a copy of the stream, so the caller may close the stream.
+        /// </summary>
         public void Load(Stream stream)
         {
+            Clear();
+            var package = Package.Open(IoUtils.CreateMemoryStream(stream));
+            _packageUri = new Uri("memorystream://" + Guid.NewGuid() + ".xps");
+            PackageStore.AddPackage(_packageUri, package);
+            _xpsDocument = new XpsDocument(package, CompressionOption.NotCompressed, _packageUri.AbsoluteUri);
+            Document = _xpsDocument.GetFixedDocumentSequence();
+            NotifyOfPropertyChange(() => Document);
         }
 
         public void Clear(bool isClose = false)
         {
+            Document = null;
+            NotifyOfPropertyChange(() => Document);
+            if (_packageUri == null)
+                return;
+            var package = PackageStore.GetPackage(_packageUri);
+            PackageStore.RemovePackage(_packageUri);
+            _xpsDocument.Close();
+            package.Close();
+            _packageUri = null;
         }
 
         public AdornerLayer GetAdornerLayer(AdornerLayerType type)
@@ -284,13 +318,20 @@ namespace Welletec.Pilot.XpsRender.Viewer
     /// </summary>
     public class XpsPreviewModel : PropertyChangedBase, IPreviewModel
     {
+        private readonly SignatureHandler _signatureHandler;
+
         public XpsPreviewModel(AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
             IPrintDialogFactory printDialogFactory, IRenderHostApp hostApp, IToolbar toolbar)
         {
+            _signatureHandler = signatureHandler;
             XpsRenderViewModel = new XpsRenderViewModel(printDialogFactory, hostApp, toolbar);
+            SignatureViewModel = new SignatureViewModel(signatureHandler, new EmptyLoadingChanger(), this);
+            AnnotationViewModel = new AnnotationViewModel(annotationHandler, new EmptyLoadingChanger());
         }
 
         public XpsRenderViewModel XpsRenderViewModel { get; }
+
+        public ObservableCollection<TabItem> Tabs { get; } = new ObservableCollection<TabItem>();
 
         public virtual int SelectedTabIndex { get; set; }
 
@@ -330,6 +371,8 @@ namespace Welletec.Pilot.XpsRender.Viewer
         public void Load(Stream stream)
         {
             XpsRenderViewModel.Load(stream);
+            _signatureHandler.Clear();
+            _signatureHandler.Load(stream);
         }
 
         public virtual void Clear(bool isClose = false)
@@ -347,6 +390,7 @@ namespace Welletec.Pilot.XpsRender.Viewer
 
         protected void AddTab(TabItem tab)
         {
+            Tabs.Add(tab);
         }
     }
 
@@ -362,11 +406,52 @@ namespace Welletec.Pilot.XpsRender.Viewer
         }
     }
 
+    /// <summary>
+    /// The toolbar's commands as buttons above the document, and the kept tabs beside it; a tab
+    /// header shows its Title.
+    /// </summary>
     public class XpsPreview : DocumentUserControl
     {
+        public XpsPreview()
+        {
+            var button = new FrameworkElementFactory(typeof(Button));
+            button.SetBinding(Button.CommandProperty, new Binding("Command"));
+            button.SetBinding(ContentProperty, new Binding("Command.Hint"));
+            var toolbar = new ItemsControl
+            {
+                ItemTemplate = new DataTemplate { VisualTree = button },
+                ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(WrapPanel)))
+            };
+            toolbar.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("XpsRenderViewModel.ToolbarManager.Items"));
+            DockPanel.SetDock(toolbar, Dock.Top);
+
+            var title = new FrameworkElementFactory(typeof(TextBlock));
+            title.SetBinding(TextBlock.TextProperty, new Binding("Title"));
+            var tabs = new TabControl { ItemContainerStyle = new Style(typeof(TabItem)) };
+            tabs.ItemContainerStyle.Setters.Add(new Setter(HeaderedContentControl.HeaderTemplateProperty, new DataTemplate { VisualTree = title }));
+            tabs.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Tabs"));
+            tabs.SetBinding(Selector.SelectedIndexProperty, new Binding("SelectedTabIndex"));
+            DockPanel.SetDock(tabs, Dock.Right);
+
+            var viewer = new DocumentViewerEx();
+            viewer.SetBinding(DocumentViewer.DocumentProperty, new Binding("XpsRenderViewModel.Document"));
+
+            var panel = new DockPanel { Children = { toolbar, tabs, viewer } };
+            panel.SetBinding(DataContextProperty, new Binding("ViewModel") { Source = this });
+            Content = panel;
+        }
     }
 
+    /// <summary>
+    /// The document of its render model.
+    /// </summary>
     public class XpsRenderView : DocumentUserControl
     {
+        public XpsRenderView()
+        {
+            var viewer = new DocumentViewerEx();
+            viewer.SetBinding(DocumentViewer.DocumentProperty, new Binding("ViewModel.Document") { Source = this });
+            Content = viewer;
+        }
     }
 }

@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace Welletec.Pilot.VisualElements.Tools
 {
@@ -117,8 +118,15 @@ namespace Welletec.Pilot.VisualElements.Controls.Windows
 
 namespace Welletec.Pilot.VisualElements.Dialogs
 {
+    /// <summary>
+    /// Shows the exception it is given as its DataContext.
+    /// </summary>
     public class ExceptionDialog : Window
     {
+        public ExceptionDialog()
+        {
+            SetBinding(ContentProperty, new Binding());
+        }
     }
 
     public class ExceptionDialogViewModelBuilder
