@@ -13,6 +13,7 @@ using System.Windows.Xps.Packaging;
 using Welletec.Pilot.Common;
 using Welletec.Pilot.XpsRender.BarcodeLabels;
 using Welletec.Pilot.XpsRender.External;
+using Welletec.Pilot.XpsRender.Tools;
 using Welletec.Pilot.XpsRender.Viewer;
 
 namespace Welletec.Pilot.XpsRender.External
@@ -215,15 +216,9 @@ namespace Welletec.Pilot.XpsRender.Signatures
         public Collection<SignatureDisplayParams> GetSignatureDisplayParams(Stream stream)
         {
             var result = new Collection<SignatureDisplayParams>();
-            Package package;
-            try
-            {
-                package = Package.Open(stream, FileMode.Open, FileAccess.Read);
-            }
-            catch (FileFormatException)
-            {
+            var package = XpsTools.TryOpenPackage(stream);
+            if (package == null)
                 return result;
-            }
             using (package)
             using (var document = new XpsDocument(package))
             {

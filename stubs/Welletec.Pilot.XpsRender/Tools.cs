@@ -48,6 +48,21 @@ namespace Welletec.Pilot.XpsRender.Tools
         }
 
         /// <summary>
+        /// The package on the stream, opened for reading, or null when the stream is not a package.
+        /// </summary>
+        internal static Package TryOpenPackage(Stream stream)
+        {
+            try
+            {
+                return Package.Open(stream, FileMode.Open, FileAccess.Read);
+            }
+            catch (FileFormatException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// No offsets are read: both are zero.
         /// </summary>
         public static Tuple<string, string> GetOffsetsOfBarcode(string barcode)
@@ -118,15 +133,9 @@ namespace Welletec.Pilot.XpsRender.Tools
         /// </summary>
         public static bool IsImageXps(Stream stream)
         {
-            Package package;
-            try
-            {
-                package = Package.Open(stream, FileMode.Open, FileAccess.Read);
-            }
-            catch (FileFormatException)
-            {
+            var package = XpsTools.TryOpenPackage(stream);
+            if (package == null)
                 return false;
-            }
             using (package)
             using (var document = new XpsDocument(package))
             {
