@@ -172,6 +172,14 @@ namespace Visualizer
                     modifier.SaveBarcode(barcodeForXps);
                     modifier.SaveLabels(textBlock);
                 }
+                else if (String.IsNullOrEmpty(args.Barcode))
+                {
+                    // Only labels are stored: the new barcode is written as given and the labels
+                    // keep their stored positions.
+                    modifier.SaveBarcode(barcodeForXps);
+                    textBlock = XpsTools.SetTextLabelsOffsets(args.TextLabels, textBlock);
+                    modifier.SaveLabels(textBlock);
+                }
                 else
                 {
                     // Otherwise the stored positions are kept: offsets from the saved barcode are

@@ -112,6 +112,10 @@ namespace Welletec.Pilot.LoodsmanViewer
                     Name = GetType().Name,
                 };
                 documentsGetter.SetApartmentState(ApartmentState.STA);
+                // Set as the loader starts, so a second call starts no other loader and a change
+                // made while it runs still marks the list stale. Failed thumbnails are never
+                // retried.
+                IsDocumentListLoaded = true;
                 documentsGetter.Start();
             }
             catch (Exception ex)
@@ -199,9 +203,6 @@ namespace Welletec.Pilot.LoodsmanViewer
                     _exceptionInvoker.HandleError(ex);
                 }
             }
-
-            // Set even when some files failed, so failed thumbnails are never retried.
-            IsDocumentListLoaded = true;
         }
 
         /// <summary>
@@ -221,6 +222,8 @@ namespace Welletec.Pilot.LoodsmanViewer
                 var bitmapPalette = new BitmapPalette(myPalette);
 
                 _emptyBitmapSource = BitmapSource.Create(width, height, 96, 96, PixelFormats.Indexed1, bitmapPalette, pixels, stride);
+                // Frozen, since it is made on the loader thread and shown on the UI thread.
+                _emptyBitmapSource.Freeze();
             }
 
             return _emptyBitmapSource;

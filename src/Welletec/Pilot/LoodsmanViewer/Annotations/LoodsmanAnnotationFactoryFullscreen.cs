@@ -7,8 +7,8 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
 {
     /// <summary>
     /// Builds the same parts as the base factory, except that saves are reported to the fullscreen
-    /// data adapter by document index. The master model defaults to null and is passed to the
-    /// modifier unchanged.
+    /// data adapter by the master model's document index. Without a master model (it defaults to
+    /// null) saves go through the base factory's modifier.
     /// </summary>
     internal class LoodsmanAnnotationFactoryFullscreen : LoodsmanAnnotationFactory
     {
@@ -26,6 +26,8 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
 
         public override IAnnotationModifier GetModifier()
         {
+            if (_masterModel == null)
+                return base.GetModifier();
             return new LoodsmanAnnotationModifierFullscreen(_filePath,
                 _lockObject, _fullScreenDataAdapter, _dispatcher, _masterModel);
         }

@@ -53,22 +53,30 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
                 int currentIndex = _masterModel.CurrentDocIndex;
                 _fullScreenDataAdapter.StartSaveFile(currentIndex);
                 // The file must already exist. The store and package are disposed, flushing the
-                // changes, before FinishSaveFile is reported.
-                using (var package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
-                using (var annotationsStore = new AnnotationsStore(package))
+                // changes, before FinishSaveFile is reported; a failed write is cancelled.
+                try
                 {
-                    foreach (var annotation in annotations)
+                    using (var package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
+                    using (var annotationsStore = new AnnotationsStore(package))
                     {
-                        // An annotation already in the store is deleted and then re-added, which
-                        // replaces the stored copy. A new one is simply added.
-                        if (annotationsStore.GetAnnotation(annotation) == null)
+                        foreach (var annotation in annotations)
                         {
+                            // An annotation already in the store is deleted and then re-added,
+                            // which replaces the stored copy. A new one is simply added.
+                            if (annotationsStore.GetAnnotation(annotation) == null)
+                            {
+                                annotationsStore.AddAnnotation(annotation, true);
+                                continue;
+                            }
+                            annotationsStore.DeleteAnnotation(annotation, true);
                             annotationsStore.AddAnnotation(annotation, true);
-                            continue;
                         }
-                        annotationsStore.DeleteAnnotation(annotation, true);
-                        annotationsStore.AddAnnotation(annotation, true);
                     }
+                }
+                catch (Exception)
+                {
+                    _fullScreenDataAdapter.CancelSaveFile(currentIndex);
+                    throw;
                 }
                 _fullScreenDataAdapter.FinishSaveFile(currentIndex);
             }
@@ -83,10 +91,18 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
             {
                 int currentIndex = _masterModel.CurrentDocIndex;
                 _fullScreenDataAdapter.StartSaveFile(currentIndex);
-                using (var package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
-                using (var annotations = new AnnotationsStore(package))
+                try
                 {
-                    annotations.DeleteAnnotation(annotation, true);
+                    using (var package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
+                    using (var annotations = new AnnotationsStore(package))
+                    {
+                        annotations.DeleteAnnotation(annotation, true);
+                    }
+                }
+                catch (Exception)
+                {
+                    _fullScreenDataAdapter.CancelSaveFile(currentIndex);
+                    throw;
                 }
                 _fullScreenDataAdapter.FinishSaveFile(currentIndex);
             }

@@ -31,8 +31,8 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
                     return;
                 }
 
-                // Turning auto on starts a run at once. RunWorkerAsync throws if a run is already
-                // in progress.
+                // Turning auto on starts a run at once, once two documents are in comparison; a
+                // run already in progress is left to finish.
                 StartAutoCompare();
             }
         }
@@ -100,15 +100,18 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             foreach (var pDoc in _documentsInComparing)
             {
                 // Subscriptions are added here for each document and must be matched by the
-                // removals in ExitFromCompareMode or RemoveFromCompare.
+                // removals in ExitFromCompareMode or RemoveFromCompare. A document still in
+                // comparison after a removal is subscribed already, so it is detached first.
                 pDoc.EnableComparisionMode();
+                pDoc.ZoomChangedSync -= SynchronizeZoom;
+                pDoc.ScrollViewer.ScrollChanged -= SynchronizeScroll;
                 pDoc.ZoomChangedSync += SynchronizeZoom;
                 pDoc.ScrollViewer.ScrollChanged += SynchronizeScroll;
                 pDoc.StartComparison(IsAuto, true);
             }
 
             //если включено автоматическое сравнение, то начать его немедленно после перехода в режим сравнения
-            if (IsAuto)
+            if (IsAuto && !_compareBackgroundWorker.IsBusy)
                 _compareBackgroundWorker.RunWorkerAsync();
         }
 
@@ -167,6 +170,9 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
         /// </summary>
         private void StartAutoCompare()
         {
+            if (_documentsInComparing.Count < 2 || _compareBackgroundWorker.IsBusy)
+                return;
+
             foreach (var pDoc in _documentsInComparing)
             {
                  pDoc.StartComparison(true, true);

@@ -63,7 +63,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
 
         public HistoryViewModel ViewModel
         {
-            get => DataContext as HistoryViewModel;
+            get => layoutRoot.DataContext as HistoryViewModel;
             set => DataContext = value;
         }
 
