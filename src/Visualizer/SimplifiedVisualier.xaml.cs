@@ -172,31 +172,27 @@ namespace Visualizer
                     modifier.SaveBarcode(barcodeForXps);
                     modifier.SaveLabels(textBlock);
                 }
-                else if (String.IsNullOrEmpty(args.Barcode))
-                {
-                    // Only labels are stored: the new barcode is written as given and the labels
-                    // keep their stored positions.
-                    modifier.SaveBarcode(barcodeForXps);
-                    textBlock = XpsTools.SetTextLabelsOffsets(args.TextLabels, textBlock);
-                    modifier.SaveLabels(textBlock);
-                }
                 else
                 {
-                    // Otherwise the stored positions are kept: offsets from the saved barcode are
-                    // moved onto the new one.
-                    var barcodeOffsets = XpsTools.GetOffsetsOfBarcode(args.Barcode);
-                    // Invariant culture, because this thread's culture is "ru", which uses a
-                    // decimal comma.
-                    barcodeForXps = XpsTools.SetOffsetsToBarcode(barcodeForXps, Double.Parse(barcodeOffsets.Item1, CultureInfo.InvariantCulture), Double.Parse(barcodeOffsets.Item2, CultureInfo.InvariantCulture));
+                    // Otherwise the stored positions are kept: offsets from the saved barcode, if
+                    // there is one, are moved onto the new one.
+                    if (!String.IsNullOrEmpty(args.Barcode))
+                    {
+                        var barcodeOffsets = XpsTools.GetOffsetsOfBarcode(args.Barcode);
+                        // Invariant culture, because this thread's culture is "ru", which uses a
+                        // decimal comma.
+                        barcodeForXps = XpsTools.SetOffsetsToBarcode(barcodeForXps, Double.Parse(barcodeOffsets.Item1, CultureInfo.InvariantCulture), Double.Parse(barcodeOffsets.Item2, CultureInfo.InvariantCulture));
 
-                    XElement xmlForXps = XElement.Parse(args.Barcode);
+                        XElement xmlForXps = XElement.Parse(args.Barcode);
 
-                    XElement barcodeXml = XElement.Parse(barcodeForXps);
-                    // ReplaceAttributes drops every attribute of the new barcode and copies in the
-                    // saved ones.
-                    barcodeXml.ReplaceAttributes(xmlForXps.Attributes());
+                        XElement barcodeXml = XElement.Parse(barcodeForXps);
+                        // ReplaceAttributes drops every attribute of the new barcode and copies in
+                        // the saved ones.
+                        barcodeXml.ReplaceAttributes(xmlForXps.Attributes());
+                        barcodeForXps = barcodeXml.ToString();
+                    }
 
-                    modifier.SaveBarcode(barcodeXml.ToString());
+                    modifier.SaveBarcode(barcodeForXps);
 
                     textBlock = XpsTools.SetTextLabelsOffsets(args.TextLabels, textBlock);
                     modifier.SaveLabels(textBlock);

@@ -111,7 +111,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             }
 
             //если включено автоматическое сравнение, то начать его немедленно после перехода в режим сравнения
-            if (IsAuto && !_compareBackgroundWorker.IsBusy)
+            if (IsAuto && !IsBusy)
                 _compareBackgroundWorker.RunWorkerAsync();
         }
 
@@ -170,7 +170,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
         /// </summary>
         private void StartAutoCompare()
         {
-            if (_documentsInComparing.Count < 2 || _compareBackgroundWorker.IsBusy)
+            if (_documentsInComparing.Count < 2 || IsBusy)
                 return;
 
             foreach (var pDoc in _documentsInComparing)
