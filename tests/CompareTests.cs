@@ -26,7 +26,7 @@ namespace Visualizer.Tests
             var holder = new CompareManagerHolder();
             try
             {
-                var manager = holder.GetCompareMangerInstance();
+                var manager = holder.GetCompareManagerInstance();
                 manager.IsAuto = true;
 
                 Assert.False(manager.IsBusy);

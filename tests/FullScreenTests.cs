@@ -28,7 +28,7 @@ namespace Visualizer.Tests
             data.Versions.Add(new[] { "v0.xps", "v1.xps", "v2.xps" });
             var history = new HistoryViewModel(new FullScreenDataAdapter(data), null);
 
-            history.RecieveHistory(0);
+            history.ReceiveHistory(0);
             Assert.Equal(new[] { 2, 1, 0 }, history.HistoryCollection.Select(item => item.Index));
 
             history.SetCurrentVersion("v1.xps");

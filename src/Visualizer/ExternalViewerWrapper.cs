@@ -31,7 +31,7 @@ namespace Visualizer
         private readonly Dispatcher _dispatcher;
         private readonly IExternalViewerModelFactory _factory;
         private bool _wasEmpty;
-        private IModelWorker _modelWoreker;
+        private IModelWorker _modelWorker;
 
         /// <summary>
         /// Culture is set to Russian for the constructing thread only.
@@ -64,18 +64,18 @@ namespace Visualizer
             IFullScreenDataAdapterHolder fullScreenDataAdapterHolder, LoodsmanPreviewType type)
         {
 
-            _modelWoreker = new ModelWorker(user, loodsmanApi, _dispatcher);
+            _modelWorker = new ModelWorker(user, loodsmanApi, _dispatcher);
 
             _viewModel = DataContext as IExternalViewerModel;
             if (_viewModel == null || _wasEmpty)
             {
-                _viewModel = _factory.GetDocumentView(_modelWoreker, fullScreenDataAdapterHolder, type);
+                _viewModel = _factory.GetDocumentView(_modelWorker, fullScreenDataAdapterHolder, type);
                 DataContext = _viewModel;
             }
 
             // Dialogs are parented to the host window handle, so Initialize must run before any
             // dialog appears.
-            DialogService.SetParentWindow( new IntPtr(_modelWoreker.LoodsmanHandler.GetWindowHandle()));
+            DialogService.SetParentWindow( new IntPtr(_modelWorker.LoodsmanHandler.GetWindowHandle()));
 
         }
 
@@ -98,12 +98,12 @@ namespace Visualizer
 
         public int GetSignatureCount()
         {
-            return _modelWoreker.GetSignatureCount();
+            return _modelWorker.GetSignatureCount();
         }
 
         public ISignature GetSignature(int index)
         {
-            return _modelWoreker.GetSignature(index);
+            return _modelWorker.GetSignature(index);
         }
 
         /// <summary>

@@ -155,8 +155,8 @@ namespace Visualizer
             var factory = new LoodsmanCreateBarcodeLabelsFactory(fileName, textBlock, barcode);
             XpsRenderModel.SetFactories(null, null, factory);
             // если нет строки печати, то запишем ее в xps документ, для того чтоб модификатор потом ее нашел
-            var pringString = XpsTools.TryParseXml(barcode);
-            var barcodeForXps = BarcodeLabelsXpsWriter.GetBarcode(pringString, pringString.Value);
+            var printString = XpsTools.TryParseXml(barcode);
+            var barcodeForXps = BarcodeLabelsXpsWriter.GetBarcode(printString, printString.Value);
 
             var importer = new LoodsmanBarcodeLabelsImporter(fileName);
             var modifier = factory.GetModifier();

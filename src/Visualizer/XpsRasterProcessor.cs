@@ -43,11 +43,11 @@ namespace Visualizer
             {
                 // Barcode and text labels are read from the document file itself before rendering,
                 // so they can be drawn onto the output image.
-                var barkodLabel = new LoodsmanBarcodeLabelsImporter(documentFileName).Load();
+                var barcodeLabels = new LoodsmanBarcodeLabelsImporter(documentFileName).Load();
                 var trashHold = new BarcodeLabelContent
                 {
-                    TextLabelsDescription = barkodLabel.TextLabels,
-                    BarcodeDescription = barkodLabel.Barcode
+                    TextLabelsDescription = barcodeLabels.TextLabels,
+                    BarcodeDescription = barcodeLabels.Barcode
                 };
 
                 using (var fileStream = File.OpenRead(documentFileName))
@@ -98,10 +98,10 @@ namespace Visualizer
                 // Читаем из файла первую страницу
                 using (XpsDocument xpsPackage = new XpsDocument(filename, FileAccess.Read))
                 {
-                    var sequencReader = xpsPackage.FixedDocumentSequenceReader;
-                    if (sequencReader != null)
+                    var sequenceReader = xpsPackage.FixedDocumentSequenceReader;
+                    if (sequenceReader != null)
                     {
-                        var documents = sequencReader.FixedDocuments;
+                        var documents = sequenceReader.FixedDocuments;
                         // Indexing the first document and first page throws on an empty package;
                         // the catch turns that into false with the message stored.
                         var firstDocument = documents[0];
@@ -141,7 +141,7 @@ namespace Visualizer
             }
         }
 
-        private void ResterizeExtractingImages(string documentFileName, string imageFileName)
+        private void RasterizeExtractingImages(string documentFileName, string imageFileName)
         {
             using (XpsDocument document = new XpsDocument(documentFileName, FileAccess.Read))
             {
@@ -149,7 +149,7 @@ namespace Visualizer
             }
         }
 
-        private void ResterizeWholePages(string documentFileName, string imageFileName, double resolution)
+        private void RasterizeWholePages(string documentFileName, string imageFileName, double resolution)
         {
             var imageRenderer = new ImageRenderer();
             string dir = Path.GetDirectoryName(imageFileName);

@@ -66,9 +66,9 @@ namespace Visualizer
                 return signerName;
             }
 
-            public Collection<SignatureDisplayParams> GetSignableCollection(Collection<SignatureDisplayParams> signatureDisplayParamses)
+            public Collection<SignatureDisplayParams> GetSignableCollection(Collection<SignatureDisplayParams> signatureDisplayParams)
             {
-                return signatureDisplayParamses;
+                return signatureDisplayParams;
             }
         }
 

@@ -81,9 +81,9 @@ namespace ExternalViewer.Signatures
             }
         }
 
-        public Collection<SignatureDisplayParams> GetSignableCollection(Collection<SignatureDisplayParams> signatureDisplayParamses)
+        public Collection<SignatureDisplayParams> GetSignableCollection(Collection<SignatureDisplayParams> signatureDisplayParams)
         {
-            return signatureDisplayParamses;
+            return signatureDisplayParams;
         }
     }
 }

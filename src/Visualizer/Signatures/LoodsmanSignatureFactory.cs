@@ -16,7 +16,7 @@ namespace Visualizer.Signatures
     {
         private readonly IUser _mUser;
         private readonly ILoodsman _mLoodsman;
-        private readonly IDocumentChangedListener _mDdocumentChangedListener;
+        private readonly IDocumentChangedListener _mDocumentChangedListener;
         private readonly TShowSignMode _displaySignatureMode;
 
         public LoodsmanSignatureFactory(
@@ -27,7 +27,7 @@ namespace Visualizer.Signatures
         {
             _mUser = user;
             _mLoodsman = loodsman;
-            _mDdocumentChangedListener = documentChangedListener;
+            _mDocumentChangedListener = documentChangedListener;
             _displaySignatureMode = displaySignatureMode;
         }
 
@@ -49,12 +49,12 @@ namespace Visualizer.Signatures
         public ISignatureDefinitionDlgPicker GetDefinitionDlgPicker()
         {
             // Each call creates a new picker bound to the same archive and change listener.
-            return new LoodsmanAddDefinitionDlgPicker(_mLoodsman, _mDdocumentChangedListener);
+            return new LoodsmanAddDefinitionDlgPicker(_mLoodsman, _mDocumentChangedListener);
         }
 
         public ISigningListener GetSigningListener(ISignaturesLoadedListener onSignaturesLoadedListener)
         {
-            return new LoodsmanSigningListener(onSignaturesLoadedListener, _mDdocumentChangedListener);
+            return new LoodsmanSigningListener(onSignaturesLoadedListener, _mDocumentChangedListener);
         }
     }
 }

@@ -234,7 +234,7 @@ namespace Welletec.Pilot.LoodsmanViewer
             IsPreviewMode = false;
         }
 
-        public void SetDosumentList(ListBox documentsList)
+        public void SetDocumentList(ListBox documentsList)
         {
             _documentListBox = documentsList;
         }

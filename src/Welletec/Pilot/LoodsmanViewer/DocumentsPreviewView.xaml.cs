@@ -52,7 +52,7 @@ namespace Welletec.Pilot.LoodsmanViewer
             }
             if (documentsList != null)
             {
-                documentsPreviewModel.SetDosumentList(documentsList);
+                documentsPreviewModel.SetDocumentList(documentsList);
             }
         }
     }

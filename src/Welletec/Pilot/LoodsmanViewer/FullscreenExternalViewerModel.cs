@@ -21,7 +21,7 @@ namespace Welletec.Pilot.LoodsmanViewer
         private readonly IFullScreenDataAdapter _fullScreenDataAdapter;
         private DocumentsPreview _documentsPreviewContainer;
         private Plugin _xpsViewerLeft;
-        private Plugin _xpsViewerRigth;
+        private Plugin _xpsViewerRight;
 
         private bool _isCompareMode;
         
@@ -49,10 +49,10 @@ namespace Welletec.Pilot.LoodsmanViewer
 
         public Plugin XpsViewerRight
         {
-            get { return _xpsViewerRigth; }
+            get { return _xpsViewerRight; }
             set
             {
-                _xpsViewerRigth = value;
+                _xpsViewerRight = value;
                 NotifyOfPropertyChange(() => XpsViewerRight);
             }
         }
@@ -113,7 +113,7 @@ namespace Welletec.Pilot.LoodsmanViewer
             _documentsPreviewModel.IsDocumentListLoaded = false;
             if (!IsCompareMode) return;
             var externalViewerModel = XpsViewerRight.DataContext as ExternalViewerComparableSlaveModel;
-            externalViewerModel.LoadPreviosVersion(e.FilePath, _xpsPreviewMasterModel.CurrentDocIndex);
+            externalViewerModel.LoadPreviousVersion(e.FilePath, _xpsPreviewMasterModel.CurrentDocIndex);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Welletec.Pilot.LoodsmanViewer
             var externalViewerModel = XpsViewerRight.DataContext as ExternalViewerComparableSlaveModel;
             if (!IsCompareMode)
             {
-                externalViewerModel.LoadPreviosVersion(e.FilePath, _xpsPreviewMasterModel.CurrentDocIndex);
+                externalViewerModel.LoadPreviousVersion(e.FilePath, _xpsPreviewMasterModel.CurrentDocIndex);
             }
             IsCompareMode = !IsCompareMode;
         }

@@ -126,7 +126,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
         {
             // Detaches the handlers attached in DrawInternal, so the marks on resized scrollbars
             // stop being redrawn after removal.
-            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticatlScrollSizeChanged;
+            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticalScrollSizeChanged;
             Viewer.GetHorizontalScrollBar().SizeChanged -= OnHorizontalScrollSizeChanged;
 
             _drawer.RemoveDiffAdorners();
@@ -153,7 +153,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
 
             // Repeated calls without RemoveDiffAdorner add the handlers again, and each resize
             // then draws once per subscription.
-            Viewer.GetVerticalScrollBar().SizeChanged += OnVerticatlScrollSizeChanged;
+            Viewer.GetVerticalScrollBar().SizeChanged += OnVerticalScrollSizeChanged;
             Viewer.GetHorizontalScrollBar().SizeChanged += OnHorizontalScrollSizeChanged;
             DrawDifferenceOnScrollBars();
         }
@@ -201,7 +201,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
 
         #region Private Functions
 
-        private void OnVerticatlScrollSizeChanged(object sender, SizeChangedEventArgs sizeChangedEventArgs)
+        private void OnVerticalScrollSizeChanged(object sender, SizeChangedEventArgs sizeChangedEventArgs)
         {
             var pScrollBar = sender as ScrollBar;
             if (pScrollBar != null)

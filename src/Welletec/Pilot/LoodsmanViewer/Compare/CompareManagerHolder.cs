@@ -19,7 +19,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
         /// <summary>
         /// Returns null after ClearManager until another holder is constructed.
         /// </summary>
-        public CompareManager GetCompareMangerInstance()
+        public CompareManager GetCompareManagerInstance()
         {
             return _compareManager;
         }

@@ -88,7 +88,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
 
         public void ReloadHistory(int index)
         {
-            _historyModel.RecieveHistory(index);
+            _historyModel.ReceiveHistory(index);
         }
 
         private void InitTabControl(IFullScreenDataAdapter fullScreenDataAdapter, IExternalViewerModel viewer)
@@ -96,7 +96,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             // History is loaded for the document index given at construction before the tab is
             // added.
             _historyModel = new HistoryViewModel(fullScreenDataAdapter, viewer);
-            _historyModel.RecieveHistory(_currentDocumentIndex);
+            _historyModel.ReceiveHistory(_currentDocumentIndex);
             var pTab = new TabItem
                        {
                            Header = _historyModel,

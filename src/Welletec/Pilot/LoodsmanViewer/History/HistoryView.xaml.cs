@@ -34,7 +34,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
 
             // Saves settings when the app shuts down, since Unloaded may not fire then.
             // Unsubscribe removes this handler.
-            Dispatcher.ShutdownStarted += OnDispatcherShutdownStared;
+            Dispatcher.ShutdownStarted += OnDispatcherShutdownStarted;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
@@ -54,9 +54,9 @@ namespace Welletec.Pilot.LoodsmanViewer.History
             SettingsSerializer.Current.Save(this);
         }
 
-        private void OnDispatcherShutdownStared(object sender, EventArgs eventArgs)
+        private void OnDispatcherShutdownStarted(object sender, EventArgs eventArgs)
         {
-            Dispatcher.ShutdownStarted -= OnDispatcherShutdownStared;
+            Dispatcher.ShutdownStarted -= OnDispatcherShutdownStarted;
 
             SettingsSerializer.Current.Save(this);
         }
@@ -125,7 +125,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
         /// </summary>
         public void Unsubscribe()
         {
-            Dispatcher.ShutdownStarted -= OnDispatcherShutdownStared;
+            Dispatcher.ShutdownStarted -= OnDispatcherShutdownStarted;
         }
     }
 }

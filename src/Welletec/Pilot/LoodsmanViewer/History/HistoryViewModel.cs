@@ -94,7 +94,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
             _mainViewer.OpenFile(path, isReadonly);
         }
 
-        public void RecieveHistory(int index)
+        public void ReceiveHistory(int index)
         {
             _currentDocumentIndex = index;
             _historyCount = _fullScreenData.GetHistoryCount(_currentDocumentIndex);

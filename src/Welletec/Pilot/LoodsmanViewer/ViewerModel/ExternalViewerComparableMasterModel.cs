@@ -50,7 +50,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         private XpsToolbarItem _comparableToolbarItem;
 
-        private XpsToolbarItem _autoComapreModeToolbarItem;
+        private XpsToolbarItem _autoCompareModeToolbarItem;
 
         #endregion
 
@@ -153,7 +153,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         public void InitModel(AnnotationHandler annotationHandler, SignatureHandler signatureHandler, Visualizer.Tools.PrinterDialogFactory printerDialogFactory, Dispatcher dispatcher)
         {
             XpsPreviewModel = new ComparableXpsPreviewModel(annotationHandler, signatureHandler, printerDialogFactory,
-            this, _compareManagerHolder.GetCompareMangerInstance(), _fullScreenDataAdapter, this, new Toolbar(), _currentDocIndex, false);
+            this, _compareManagerHolder.GetCompareManagerInstance(), _fullScreenDataAdapter, this, new Toolbar(), _currentDocIndex, false);
             _toolbar.InitToolbar(this);
 
             _comparableToolbarItem = new XpsToolbarItem { Command = _manualCompareCommand };
@@ -167,7 +167,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             if (_isCompareMode)
             {
                 _comparableToolbarItem.IsChecked = true;
-                _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(_autoComapreModeToolbarItem, true);
+                _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(_autoCompareModeToolbarItem, true);
             }
 
             _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(new XpsToolbarItem(_fullScreenCommand), true);
@@ -180,8 +180,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         public ISignatureFactory GetSignatureFactory(Visualizer.Tools.IUser user, string filepath, object lockObject, Visualizer.Tools.ILoodsman loodsman, Dispatcher dispatcher)
         {
-            var lisenter = new FullscreenDocumentChangeListener(loodsman, _fullScreenDataAdapter, lockObject, filepath, this, this);
-            return new Visualizer.Signatures.LoodsmanSignatureFactory(user, loodsman, lisenter, loodsman.GetViewerSettings());
+            var listener = new FullscreenDocumentChangeListener(loodsman, _fullScreenDataAdapter, lockObject, filepath, this, this);
+            return new Visualizer.Signatures.LoodsmanSignatureFactory(user, loodsman, listener, loodsman.GetViewerSettings());
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         public void InitToolbar()
         {
             _previousDocCommand = new DelegateCommand(LoadPreviousDoc, CanLoadPreviousDoc) { Hint = "Предыдущий документ", Icon = Icons.Instance.LeftArrow };
-            _nextDocCommand = new DelegateCommand(LoadNextsDoc, CanLoadNextDoc) { Hint = "Следующий документ", Icon = Icons.Instance.RightArrow };
+            _nextDocCommand = new DelegateCommand(LoadNextDoc, CanLoadNextDoc) { Hint = "Следующий документ", Icon = Icons.Instance.RightArrow };
 
             _fullScreenCommand = new DelegateCommand(ToggleFullscreen) { Hint = LocalizationResources.ExitFullscreen, Icon = Icons.Instance.FullScreenExitIcon };
 
@@ -254,8 +254,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
                 _xpsPreviewModel.ShowInfo(message);
                 _xpsPreviewModel.XpsRenderViewModel.HideBlockingProgress();
 
-                if (_autoComapreModeToolbarItem != null)
-                    _autoComapreModeToolbarItem.IsEnabled = false;
+                if (_autoCompareModeToolbarItem != null)
+                    _autoCompareModeToolbarItem.IsEnabled = false;
 
                 return;
             }
@@ -279,7 +279,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             return _currentDocIndex < (filesCount - 1);
         }
 
-        private void LoadNextsDoc()
+        private void LoadNextDoc()
         {
             LoadFileWithIndexDelta(1);
         }
@@ -322,8 +322,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             // The previous version is read after opening, so it belongs to the new document; an
             // empty result disables auto-compare.
             string previousVersion = XpsPreviewModel.GetPreviousVersion();
-            if (_autoComapreModeToolbarItem != null)
-                _autoComapreModeToolbarItem.IsEnabled = !string.IsNullOrEmpty(previousVersion);
+            if (_autoCompareModeToolbarItem != null)
+                _autoCompareModeToolbarItem.IsEnabled = !string.IsNullOrEmpty(previousVersion);
             if (OnDocChange != null)
                 OnDocChange(this, new PreviousVersionEventArgs
                 {
@@ -365,10 +365,10 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         private void ToggleAutoCompareMode()
         {
-            var compareManager = _compareManagerHolder.GetCompareMangerInstance();
+            var compareManager = _compareManagerHolder.GetCompareManagerInstance();
 
             compareManager.IsAuto = !compareManager.IsAuto;
-            _autoComapreModeToolbarItem.IsChecked = compareManager.IsAuto;
+            _autoCompareModeToolbarItem.IsChecked = compareManager.IsAuto;
         }
 
         private void ToggleCompareMode()
@@ -383,8 +383,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             {
                 // A new auto-compare button is made on every entry into compare mode; it is
                 // enabled only if a previous version exists.
-                _autoComapreModeToolbarItem = new XpsToolbarItem { Command = _autoCompareCommand, IsEnabled = !string.IsNullOrEmpty(previousVersion) };
-                _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButtonPrelast(_autoComapreModeToolbarItem);
+                _autoCompareModeToolbarItem = new XpsToolbarItem { Command = _autoCompareCommand, IsEnabled = !string.IsNullOrEmpty(previousVersion) };
+                _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButtonPrelast(_autoCompareModeToolbarItem);
 
                 OnToggleCompareMode(this, new PreviousVersionEventArgs
                 {
@@ -407,15 +407,15 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             }
 
             _comparableToolbarItem.IsChecked = _isCompareMode;
-            bool isAuto = _compareManagerHolder.GetCompareMangerInstance().IsAuto;
+            bool isAuto = _compareManagerHolder.GetCompareManagerInstance().IsAuto;
             // Reached in both branches; on leaving compare mode this uses the button left from the
             // last entry.
-            _autoComapreModeToolbarItem.IsChecked = isAuto;
+            _autoCompareModeToolbarItem.IsChecked = isAuto;
         }
 
         public void ExitFromCompareMode()
         {
-            var aux = _compareManagerHolder.GetCompareMangerInstance();
+            var aux = _compareManagerHolder.GetCompareManagerInstance();
             aux.ExitFromCompareMode();
             _modelWorker.Reload(this);
             OpenFile(_currentFileName, true);

@@ -35,7 +35,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         public string ToggleListViewText { get; private set; }
 
-        private int _currentDocumnetIndex;
+        private int _currentDocumentIndex;
 
         private IComparablePreviewModel _xpsPreviewModel;
 
@@ -68,7 +68,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             // model owns.
             var compareManagerHolder = new CompareManagerHolder();
 
-            XpsPreviewModel = new ComparableXpsPreviewModel(annotationHandler, signatureHandler, printerDialogFactory, this, compareManagerHolder.GetCompareMangerInstance(), _fullScreenDataAdapter, this, new Toolbar(), _currentDocumnetIndex, true);
+            XpsPreviewModel = new ComparableXpsPreviewModel(annotationHandler, signatureHandler, printerDialogFactory, this, compareManagerHolder.GetCompareManagerInstance(), _fullScreenDataAdapter, this, new Toolbar(), _currentDocumentIndex, true);
 
             XpsPreviewModel.SelectedTabIndex = 2;
         }
@@ -81,12 +81,12 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         public ISignatureFactory GetSignatureFactory(Visualizer.Tools.IUser user, string filepath, object lockObject, Visualizer.Tools.ILoodsman loodsman, Dispatcher dispatcher)
         {
-            var lisenter = new LoodsmanDocumentChangeListener(loodsman, lockObject, filepath, this);
-            return new Visualizer.Signatures.LoodsmanSignatureFactory(user, loodsman, lisenter, loodsman.GetViewerSettings());
+            var listener = new LoodsmanDocumentChangeListener(loodsman, lockObject, filepath, this);
+            return new Visualizer.Signatures.LoodsmanSignatureFactory(user, loodsman, listener, loodsman.GetViewerSettings());
         }
 
         /// <summary>
-        /// Left empty on purpose: this pane reloads only through LoadPreviosVersion or OpenFile
+        /// Left empty on purpose: this pane reloads only through LoadPreviousVersion or OpenFile
         /// called by the master.
         /// </summary>
         public void ReloadCurrentFile()
@@ -143,12 +143,12 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         /// The history index is stored before closing, so the preview reloads the history entry for
         /// the version being opened.
         /// </summary>
-        public void LoadPreviosVersion(string filePath, int index)
+        public void LoadPreviousVersion(string filePath, int index)
         {
-            _currentDocumnetIndex = index;
+            _currentDocumentIndex = index;
 
             CloseCurrent();
-            _xpsPreviewModel.ReloadHistory(_currentDocumnetIndex);
+            _xpsPreviewModel.ReloadHistory(_currentDocumentIndex);
             _xpsPreviewModel.SetCurrentVersion(filePath);
             _xpsPreviewModel.HideInfo();
             if (string.IsNullOrEmpty(filePath) || FileExtensionHelper.IsPdfAlike(filePath))
