@@ -183,12 +183,12 @@ namespace Visualizer
                         // decimal comma.
                         barcodeForXps = XpsTools.SetOffsetsToBarcode(barcodeForXps, Double.Parse(barcodeOffsets.Item1, CultureInfo.InvariantCulture), Double.Parse(barcodeOffsets.Item2, CultureInfo.InvariantCulture));
 
-                        XElement xmlForXps = XElement.Parse(args.Barcode);
+                        XElement storedBarcodeXml = XElement.Parse(args.Barcode);
 
                         XElement barcodeXml = XElement.Parse(barcodeForXps);
                         // ReplaceAttributes drops every attribute of the new barcode and copies in
                         // the saved ones.
-                        barcodeXml.ReplaceAttributes(xmlForXps.Attributes());
+                        barcodeXml.ReplaceAttributes(storedBarcodeXml.Attributes());
                         barcodeForXps = barcodeXml.ToString();
                     }
 

@@ -44,7 +44,7 @@ namespace Visualizer
                 // Barcode and text labels are read from the document file itself before rendering,
                 // so they can be drawn onto the output image.
                 var barcodeLabels = new LoodsmanBarcodeLabelsImporter(documentFileName).Load();
-                var trashHold = new BarcodeLabelContent
+                var barcodeLabelContent = new BarcodeLabelContent
                 {
                     TextLabelsDescription = barcodeLabels.TextLabels,
                     BarcodeDescription = barcodeLabels.Barcode
@@ -61,7 +61,7 @@ namespace Visualizer
                     // The renderer is given the extension without its dot, for example "png" for
                     // "out.png".
                     imageRenderer.Init(dir, "", Path.GetExtension(imageFileName).TrimStart('.'), 1);
-                    XpsImageUtils.SaveAsImage(imageRenderer, memoryStream, Path.GetFileNameWithoutExtension(imageFileName), dir, trashHold);
+                    XpsImageUtils.SaveAsImage(imageRenderer, memoryStream, Path.GetFileNameWithoutExtension(imageFileName), dir, barcodeLabelContent);
                 }
                 return true;
             }

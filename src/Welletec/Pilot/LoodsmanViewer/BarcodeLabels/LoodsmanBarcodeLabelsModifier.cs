@@ -69,8 +69,8 @@ namespace Welletec.Pilot.LoodsmanViewer.BarcodeLabels
             if (_readOnly)
                 return;
 
-            var i = new LoodsmanCreateModelBarcodeLabelsImporter(textblocks, barcode);
-            i.OnLoaded += (sender, args) =>
+            var importer = new LoodsmanCreateModelBarcodeLabelsImporter(textblocks, barcode);
+            importer.OnLoaded += (sender, args) =>
             {
                 // Labels and barcode are saved in two separate save sessions. If the barcode save
                 // fails, the labels already written are kept.
@@ -79,7 +79,7 @@ namespace Welletec.Pilot.LoodsmanViewer.BarcodeLabels
                 if (_model != null)
                     _model.ReloadCurrentFile();
             };
-            i.LoadAsync();
+            importer.LoadAsync();
         }
 
         /// <summary>

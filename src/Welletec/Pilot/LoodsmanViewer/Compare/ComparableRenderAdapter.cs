@@ -213,12 +213,12 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             }
         }
 
-        private void OnHorizontalScrollSizeChanged(object sender, SizeChangedEventArgs scrollChangedEventArgs)
+        private void OnHorizontalScrollSizeChanged(object sender, SizeChangedEventArgs sizeChangedEventArgs)
         {
             var pScrollBar = sender as ScrollBar;
             if (pScrollBar != null)
             {
-                pScrollBar.ViewportSize = scrollChangedEventArgs.NewSize.Width;
+                pScrollBar.ViewportSize = sizeChangedEventArgs.NewSize.Width;
                 _drawer.DrawDifferenceOnHorizontalScrollbar(pScrollBar, Viewer.GetDocumentWidth());
             }
         }

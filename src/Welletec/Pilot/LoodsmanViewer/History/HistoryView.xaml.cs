@@ -92,7 +92,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
             set => GridLayoutInfoS.ApplyToDataGrid(historyDataGrid, value);
         }
 
-        private void SignaturesOnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void HistoryOnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (ViewModel == null)
                 return;

@@ -26,10 +26,10 @@ namespace Welletec.Pilot.LoodsmanViewer.History
         /// <summary>
         /// Refills the existing collection in place, so bindings to this instance stay live.
         /// </summary>
-        public void OnHistoryLoaded(Collection<HistoryItem> signatures)
+        public void OnHistoryLoaded(Collection<HistoryItem> historyItems)
         {
             HistoryCollection.Clear();
-            foreach (var item in signatures)
+            foreach (var item in historyItems)
             {
                 HistoryCollection.Add(item);
             }

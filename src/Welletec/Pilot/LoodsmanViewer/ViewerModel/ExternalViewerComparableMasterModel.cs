@@ -415,8 +415,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         public void ExitFromCompareMode()
         {
-            var aux = _compareManagerHolder.GetCompareManagerInstance();
-            aux.ExitFromCompareMode();
+            var compareManager = _compareManagerHolder.GetCompareManagerInstance();
+            compareManager.ExitFromCompareMode();
             _modelWorker.Reload(this);
             OpenFile(_currentFileName, true);
         }
