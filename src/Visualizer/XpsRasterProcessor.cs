@@ -101,13 +101,10 @@ namespace Visualizer
                     var sequenceReader = xpsPackage.FixedDocumentSequenceReader;
                     if (sequenceReader != null)
                     {
-                        var documents = sequenceReader.FixedDocuments;
                         // Indexing the first document and first page throws on an empty package;
                         // the catch turns that into false with the message stored.
-                        var firstDocument = documents[0];
-                        var firstPage = firstDocument.FixedPages[0];
-                        var images = firstPage.Images;
-                        var imagesEnum = images.GetEnumerator();
+                        var firstPage = sequenceReader.FixedDocuments[0].FixedPages[0];
+                        var imagesEnum = firstPage.Images.GetEnumerator();
                         // The result of MoveNext is not checked, so with no images Current is read
                         // unpositioned; only a non-null image sets the format.
                         imagesEnum.MoveNext();

@@ -47,14 +47,12 @@ namespace Visualizer.Signatures
             if (string.IsNullOrEmpty(fio))
                 fio = user.GetLogin();
 
-            var result = new XpsSignatureDefinition
+            return new XpsSignatureDefinition
                              {
                                  Intent = user.GetRole(),
                                  SpotId = guid,
                                  RequestedSigner = fio,
                              };
-
-            return result;
         }
     }
 }

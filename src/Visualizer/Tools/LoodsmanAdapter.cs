@@ -78,12 +78,12 @@ namespace Visualizer.Tools
         {
             // Invoke blocks the caller until the host has handled the call, and any
             // LoodsmanException surfaces on the dispatcher thread.
-            _currentDispatcher.Invoke((System.Action)(() => ApiCheck(_loodsmanApi.OnDocumentChanged(), _loodsmanApi)));
+            _currentDispatcher.Invoke(() => ApiCheck(_loodsmanApi.OnDocumentChanged(), _loodsmanApi));
         }
 
         public void OnDocumentSigned(bool isContentChanged)
         {
-            _currentDispatcher.Invoke((System.Action)(() => ApiCheck(_loodsmanApi.OnDocumentSigned(isContentChanged), _loodsmanApi)));
+            _currentDispatcher.Invoke(() => ApiCheck(_loodsmanApi.OnDocumentSigned(isContentChanged), _loodsmanApi));
         }
 
 

@@ -34,7 +34,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
         public void SaveToDb(IEnumerable<Annotation> annotations)
         {
             // Runs the save on the dispatcher's thread and blocks the caller until it finishes.
-            _dispatcher.Invoke((Action)(() => SaveToDbInternal(annotations)));
+            _dispatcher.Invoke(() => SaveToDbInternal(annotations));
         }
 
         private void SaveToDbInternal(IEnumerable<Annotation> annotations)

@@ -40,7 +40,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
         /// </summary>
         public void SaveToDb(IEnumerable<Annotation> annotations)
         {
-            _dispatcher.Invoke((Action)(() => SaveToDbInternal(annotations)));
+            _dispatcher.Invoke(() => SaveToDbInternal(annotations));
         }
 
         private void SaveToDbInternal(IEnumerable<Annotation> annotations)

@@ -173,8 +173,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
                                          HorizontalAlignment = HorizontalAlignment.Left,
                                          Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Green)
                                      };
-                ResourceDictionary dictionary = pInfoTextBlock.Resources;
-                dictionary.MergedDictionaries.Add(ApplicationGenericResources.Instance);
+                pInfoTextBlock.Resources.MergedDictionaries.Add(ApplicationGenericResources.Instance);
                 pInfoTextBlock.Init();
 
                 _renderViewModel.ShowInfo(pInfoTextBlock);
@@ -191,8 +190,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
                     HorizontalAlignment = HorizontalAlignment.Left,
                     Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red)
                 };
-                ResourceDictionary pResourceDictionary = pInfoTextBlock.Resources;
-                pResourceDictionary.MergedDictionaries.Add(ApplicationGenericResources.Instance);
+                pInfoTextBlock.Resources.MergedDictionaries.Add(ApplicationGenericResources.Instance);
                 pInfoTextBlock.Init();
 
                 _renderViewModel.ShowInfo(pInfoTextBlock);

@@ -144,8 +144,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
                                 Text = message,
                                 HorizontalAlignment = HorizontalAlignment.Center
                             };
-                ResourceDictionary pResourceDictionary = pInfo.Resources;
-                pResourceDictionary.MergedDictionaries.Add(ApplicationGenericResources.Instance);
+                pInfo.Resources.MergedDictionaries.Add(ApplicationGenericResources.Instance);
                 pInfo.Init();
                 XpsRenderViewModel.ShowInfo(pInfo);
             });

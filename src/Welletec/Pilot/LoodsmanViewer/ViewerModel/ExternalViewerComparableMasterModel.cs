@@ -407,10 +407,9 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             }
 
             _comparableToolbarItem.IsChecked = _isCompareMode;
-            bool isAuto = _compareManagerHolder.GetCompareManagerInstance().IsAuto;
             // Reached in both branches; on leaving compare mode this uses the button left from the
             // last entry.
-            _autoCompareModeToolbarItem.IsChecked = isAuto;
+            _autoCompareModeToolbarItem.IsChecked = _compareManagerHolder.GetCompareManagerInstance().IsAuto;
         }
 
         public void ExitFromCompareMode()
