@@ -24,8 +24,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
 
         public override int GetHashCode()
         {
-            // Built from the same two fields as Equals, so equal items hash alike. Sum example:
-            // Index 3 plus the date hash.
+            // Built from the same two fields as Equals, so equal items hash alike.
             return Index + ChangeDate.GetHashCode();
         }
     }
